@@ -153,7 +153,10 @@ namespace KNmLiqssWCF
         {
             Registrar("Procesar", PDataIn);
             int iRetorno = this.Responder(PDataIn, out PDataOut, out PStError);
-            this.g_avance = iRetorno == 0 ? 100 : this.g_avance;
+            if (iRetorno == 0)
+            {
+                this.g_avance = 100;
+            }
             return iRetorno;
         }
 

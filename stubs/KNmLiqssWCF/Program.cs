@@ -19,7 +19,7 @@ namespace KNmLiqssWCF
         public static void Main(string[] args)
         {
             string direccion = args.Length > 0 ? args[0] : "net.tcp://localhost:8523/KNmLiqssWCF";
-            ServiceHost host = Abrir(direccion);
+            Abrir(direccion);
             Console.WriteLine("Escuchando en " + direccion);
             System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }//fin Main

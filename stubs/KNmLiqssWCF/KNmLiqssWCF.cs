@@ -14,7 +14,6 @@ namespace KNmLiqssWCF
         /// Proveedores MIDAS, comunes a todas las sesiones
         private static readonly Dictionary<string, object> g_proveedores = new Dictionary<string, object>();
 
-        private string g_usuario;
         private object g_empresa;
         private int g_avance;
 
@@ -101,8 +100,7 @@ namespace KNmLiqssWCF
                 pStError = "Usuario no informado";
                 return 1;
             }
-            this.g_usuario = Convert.ToString(pDataIN[0]);
-            pDataOUT = new object[] { this.g_usuario, DateTime.Now };
+            pDataOUT = new object[] { Convert.ToString(pDataIN[0]), DateTime.Now };
             pStError = "";
             return 0;
         }

@@ -1,16 +1,42 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
+using KNmLiqssBD.ServiceReference;
 using Xunit;
 
 namespace KNmLiqssBD.Tests
 {
-    /// Servidor de reemplazo en el proceso de las pruebas, abierto antes de Set_Appserver, y un cliente conectado a él
+    /// Servicio de reemplazo que tarda en responder el login y el proceso más que el plazo de ConectarLento
+    public class ServicioLento : KNmLiqssWCF.KNmLiqssWCF, IKNmLiqssWCF
+    {
+        public new int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
+        {
+            System.Threading.Thread.Sleep(1000);
+            return base.ProgramLogin(pDataIN, out pDataOUT, out pStError);
+        }
+
+        public new int Procesar(object[] PDataIn, out object[] PDataOut, out string PStError)
+        {
+            System.Threading.Thread.Sleep(1000);
+            return base.Procesar(PDataIn, out PDataOut, out PStError);
+        }
+    }//fin class ServicioLento
+
+    /// Servidores de reemplazo en el proceso de las pruebas, abiertos antes de Set_Appserver, y un cliente conectado al primero
     public class Servidor : IDisposable
     {
         public const string Direccion = "localhost:8611";
+        public const string DireccionLenta = "localhost:8612";
         private readonly ServiceHost g_host = KNmLiqssWCF.Program.Abrir("net.tcp://" + Direccion + "/KNmLiqssWCF");
+        private readonly ServiceHost g_hostLento = new ServiceHost(typeof(ServicioLento));
         public readonly KNmLiqss Liqss = Conectar();
+
+        public Servidor()
+        {
+            this.g_hostLento.AddServiceEndpoint(typeof(IKNmLiqssWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://" + DireccionLenta + "/KNmLiqssWCF");
+            this.g_hostLento.Open();
+        }
 
         public static KNmLiqss Conectar()
         {
@@ -19,10 +45,21 @@ namespace KNmLiqssBD.Tests
             return liqss;
         }
 
+        /// Cliente del servicio lento, con un plazo por llamada menor que su demora
+        public static KNmLiqss ConectarLento()
+        {
+            KNmLiqss liqss = new KNmLiqss();
+            liqss.Set_Appserver(DireccionLenta, "KNmLiqssWCF");
+            IContextChannel canal = (IContextChannel)typeof(KNmLiqss).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(liqss);
+            canal.OperationTimeout = TimeSpan.FromMilliseconds(200);
+            return liqss;
+        }
+
         public void Dispose()
         {
             this.Liqss.Dispose();
             this.g_host.Close();
+            this.g_hostLento.Close();
         }
     }//fin class Servidor
 
@@ -58,6 +95,10 @@ namespace KNmLiqssBD.Tests
             Assert.IsType<DateTime>(((object[])salida)[1]);
             Assert.NotEqual(0, this.liqss.ProgramLogin(new object[] { "", "clave" }, out salida, out error));
             Assert.NotEmpty(error);
+            using (KNmLiqss lento = Servidor.ConectarLento())
+            {
+                Assert.NotEqual(0, lento.ProgramLogin(new object[] { "usuario", "clave" }, out salida, out error));
+            }
         }
 
         [Fact]
@@ -121,6 +162,10 @@ namespace KNmLiqssBD.Tests
             Assert.Equal(0, this.liqss.Procesar(new object[] { "2026", "11" }, out salida, out error));
             Assert.Equal(0, this.liqss.Progreso(new object[] { "" }, out salida, out error));
             Assert.Equal(new object[] { 100 }, (object[])salida);
+            using (KNmLiqss lento = Servidor.ConectarLento())
+            {
+                Assert.NotEqual(0, lento.Procesar(new object[] { "2026", "11" }, out salida, out error));
+            }
         }
 
         [Fact]

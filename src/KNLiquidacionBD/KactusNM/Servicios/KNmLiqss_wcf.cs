@@ -298,7 +298,7 @@ namespace KNmLiqssBD
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return -1;
             }
             catch (Exception ex)
             {
@@ -522,7 +522,7 @@ namespace KNmLiqssBD
             {
                 PDataOut = 0;
                 PStError = ex.Message;
-                return 0;
+                return -1;
             }
             catch (Exception ex)
             {

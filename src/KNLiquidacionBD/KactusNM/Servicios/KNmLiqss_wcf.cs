@@ -278,7 +278,7 @@ namespace KNmLiqssBD
                 object[] libPIn = (object[])p_data_in;
                 object[] libPOut;
                 int iRetorno;
-                iRetorno = (int)com.ProgramLogin(libPIn, out libPOut, out p_txtError);
+                iRetorno = com.ProgramLogin(libPIn, out libPOut, out p_txtError);
                 p_data_out = libPOut;
                 return iRetorno;
             }
@@ -321,7 +321,7 @@ namespace KNmLiqssBD
             {
                 object[] libPOut;
                 int iRetorno;
-                iRetorno = (int)com.Generic(libPIn, out libPOut);
+                iRetorno = com.Generic(libPIn, out libPOut);
                 pDataOUT = libPOut;
                 return iRetorno;
             }
@@ -425,9 +425,7 @@ namespace KNmLiqssBD
             try
             {
                 object[] lstObjIn = (object[])pDataIN;
-                int iRetorno;
-                iRetorno = com.GenerarRMT(lstObjIn);
-                return iRetorno;
+                return com.GenerarRMT(lstObjIn);
             }
             catch (FaultException ex)
             {

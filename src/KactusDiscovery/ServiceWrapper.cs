@@ -3,14 +3,14 @@ using System.ServiceModel;
 
 namespace KactusDiscovery
 {
-    /// Crea el canal WCF de contrato T hacia el servicio valueB del servidor valueA (host:puerto)
+    /// Crea el canal WCF de contrato T hacia el servicio pStServicio del servidor pStServidor (host:puerto)
     public class ServiceWrapper<T>
     {
         private T g_channel;
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string pStServidor, string pStServicio)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + pStServidor + "/" + pStServicio));
             this.g_channel = factory.CreateChannel();
         }
 

@@ -11,7 +11,7 @@ namespace KNmLiqssBD
     public interface IServiceGateway
     {
 
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStServicio);
         int ProgramLogin(object p_data_in, out object p_data_out, out System.String p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         System.DateTime BuscarFechaServidor();
@@ -39,8 +39,8 @@ namespace KNmLiqssBD
         private object g_data_out;
 
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_servicio;
 
         /// Actualizar los datos del servidor
         public object AS_ApplyUpdates(String ProviderName, Object Delta, Int32 MaxErrors, out Int32 ErrorCount, ref object OwnerData)
@@ -562,7 +562,7 @@ namespace KNmLiqssBD
 
         private void InicializaServer()
         {
-            Set_Appserver(this.g_valueA, this.g_valueB);
+            Set_Appserver(this.g_servidor, this.g_servicio);
             if (ProgramLogin(this.g_data_in, out g_data_out, out g_Txterror) != 0)
             {
                 throw new COMException(g_Txterror);
@@ -571,12 +571,12 @@ namespace KNmLiqssBD
         }//fin InicializaServer
 
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStServicio)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_servidor = pStServidor;
+            this.g_servicio = pStServicio;
 
-            ServiceWrapper<IKNmLiqssWCF> factory = new ServiceWrapper<IKNmLiqssWCF>(valueA,valueB);
+            ServiceWrapper<IKNmLiqssWCF> factory = new ServiceWrapper<IKNmLiqssWCF>(pStServidor,pStServicio);
 
             this.com = factory.Channel;
         }//fin Set_Appserver

@@ -7,10 +7,10 @@ namespace KNmLiqssWCF
 {
     public static class Program
     {
-        /// Crea y abre el host del servicio en la dirección dada
-        public static ServiceHost Abrir(string direccion)
+        /// Crea y abre el host del servicio de tipo pTipo en la dirección dada
+        public static ServiceHost Abrir(string direccion, Type pTipo)
         {
-            ServiceHost host = new ServiceHost(typeof(KNmLiqssWCF));
+            ServiceHost host = new ServiceHost(pTipo);
             host.AddServiceEndpoint(typeof(KNmLiqssBD.ServiceReference.IKNmLiqssWCF), new NetTcpBinding(SecurityMode.None), direccion);
             host.Open();
             return host;
@@ -19,7 +19,7 @@ namespace KNmLiqssWCF
         public static void Main(string[] args)
         {
             string direccion = args.Length > 0 ? args[0] : "net.tcp://localhost:8523/KNmLiqssWCF";
-            Abrir(direccion);
+            Abrir(direccion, typeof(KNmLiqssWCF));
             Console.WriteLine("Escuchando en " + direccion);
             System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }//fin Main

@@ -28,15 +28,9 @@ namespace KNmLiqssBD.Tests
     {
         public const string Direccion = "localhost:8611";
         public const string DireccionLenta = "localhost:8612";
-        private readonly ServiceHost g_host = KNmLiqssWCF.Program.Abrir("net.tcp://" + Direccion + "/KNmLiqssWCF");
-        private readonly ServiceHost g_hostLento = new ServiceHost(typeof(ServicioLento));
+        private readonly ServiceHost g_host = KNmLiqssWCF.Program.Abrir("net.tcp://" + Direccion + "/KNmLiqssWCF", typeof(KNmLiqssWCF.KNmLiqssWCF));
+        private readonly ServiceHost g_hostLento = KNmLiqssWCF.Program.Abrir("net.tcp://" + DireccionLenta + "/KNmLiqssWCF", typeof(ServicioLento));
         public readonly KNmLiqss Liqss = Conectar();
-
-        public Servidor()
-        {
-            this.g_hostLento.AddServiceEndpoint(typeof(IKNmLiqssWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://" + DireccionLenta + "/KNmLiqssWCF");
-            this.g_hostLento.Open();
-        }
 
         public static KNmLiqss Conectar()
         {
